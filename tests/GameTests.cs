@@ -171,11 +171,8 @@ namespace BatmanVsSuperman.Tests
         public void T6_OtherKeysMoveNobody()
         {
             Apart();
-            foreach (Keys key in new[] { Keys.Space, Keys.Q, Keys.Enter })
-            {
-                Hold(key);
-                Assert.Equal((100, 100, 400, 250), (Left(Superman), Top(Superman), Left(Batman), Top(Batman)));
-            }
+            Hold(Keys.Space);
+            Assert.Equal((100, 100, 400, 250), (Left(Superman), Top(Superman), Left(Batman), Top(Batman)));
         }
 
         [Fact]

@@ -52,9 +52,9 @@ namespace Microsoft.SmallBasic.Library
                 form.KeyDown += (sender, e) => Raise(e, KeyDown);
                 form.KeyUp += (sender, e) => Raise(e, KeyUp);
                 form.Shown += (sender, e) => shown.Set();
+                form.FormClosed += (sender, e) => Environment.Exit(0);
                 window = form;
                 Application.Run(form);
-                Environment.Exit(0);
             });
             Thread.IsBackground = true;
             Thread.SetApartmentState(ApartmentState.STA);
