@@ -81,6 +81,8 @@ namespace BatmanVsSuperman.Tests
 
         int[] Scores() => Regex.Matches(game.ScoreText(), @"\d+").Cast<Match>().Select(match => int.Parse(match.Value)).ToArray();
 
+        static string ScoreTextOf(int[] scores) => "Superman: " + scores[0] + " | Batman: " + scores[1];
+
         void Hold(Keys key)
         {
             game.Key("OnKeyDown", key);
@@ -145,7 +147,7 @@ namespace BatmanVsSuperman.Tests
                 Shapes.Move(Treasure, x, y);
                 Assert.True(Until(() => Scores()[index] > scores[index]));
                 scores[index]++;
-                Assert.Equal("Superman: " + scores[0] + " | Batman: " + scores[1], game.ScoreText());
+                Assert.Equal(ScoreTextOf(scores), game.ScoreText());
                 Assert.Equal("Sound.Stop: " + Ding + "\nSound.Play: " + Ding + "\n", game.Printed.Substring(printed));
                 Assert.NotEqual((x, y), (Left(Treasure), Top(Treasure)));
                 Assert.InRange(Left(Treasure), 1, 500);
@@ -182,8 +184,9 @@ namespace BatmanVsSuperman.Tests
             Shapes.Move(Batman, 110, 110);
             int[] scores = Scores();
             Shapes.Move(Treasure, 105, 105);
-            Assert.True(Until(() => game.ScoreText() != "Superman: " + scores[0] + " | Batman: " + scores[1]));
-            Assert.Equal("Superman: " + (scores[0] + 1) + " | Batman: " + scores[1], game.ScoreText());
+            Assert.True(Until(() => game.ScoreText() != ScoreTextOf(scores)));
+            scores[0]++;
+            Assert.Equal(ScoreTextOf(scores), game.ScoreText());
         }
 
         [Fact]
