@@ -23,13 +23,13 @@ namespace Microsoft.SmallBasic.Library
 
         public static Primitive Width
         {
-            get => Ui(() => (Primitive)Window.ClientSize.Width);
+            get => Ui(() => Window.ClientSize.Width);
             set => Ui(() => Window.ClientSize = new Size((int)value.Number, Window.ClientSize.Height));
         }
 
         public static Primitive Height
         {
-            get => Ui(() => (Primitive)Window.ClientSize.Height);
+            get => Ui(() => Window.ClientSize.Height);
             set => Ui(() => Window.ClientSize = new Size(Window.ClientSize.Width, (int)value.Number));
         }
 
@@ -116,9 +116,9 @@ namespace Microsoft.SmallBasic.Library
         public static void Move(Primitive shapeName, Primitive x, Primitive y) =>
             GraphicsWindow.Ui(() => Shape(shapeName).Location = new Point((int)x.Number, (int)y.Number));
 
-        public static Primitive GetLeft(Primitive shapeName) => GraphicsWindow.Ui(() => (Primitive)Shape(shapeName).Left);
+        public static Primitive GetLeft(Primitive shapeName) => GraphicsWindow.Ui(() => Shape(shapeName).Left);
 
-        public static Primitive GetTop(Primitive shapeName) => GraphicsWindow.Ui(() => (Primitive)Shape(shapeName).Top);
+        public static Primitive GetTop(Primitive shapeName) => GraphicsWindow.Ui(() => Shape(shapeName).Top);
 
         public static void SetText(Primitive shapeName, Primitive text) => GraphicsWindow.Ui(() => Shape(shapeName).Text = text.ToString());
 
@@ -132,7 +132,7 @@ namespace Microsoft.SmallBasic.Library
             shape.Name = kind + (GraphicsWindow.Window.Controls.Cast<Control>().Count(other => other.Name.StartsWith(kind)) + 1);
             GraphicsWindow.Window.Controls.Add(shape);
             shape.BringToFront();
-            return (Primitive)shape.Name;
+            return shape.Name;
         });
     }
 }
